@@ -1,0 +1,116 @@
+using System;
+using System.Text.RegularExpressions;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.EditorInput;
+using System.Reflection;
+using Autodesk.AutoCAD.Runtime;
+
+namespace Jalvimex.AcadApp
+{
+    public class QuaviVan : IExtensionApplication
+    {
+        private Document doc { get { return Application.DocumentManager.MdiActiveDocument; } }
+        private Editor ed { get { return doc.Editor; } }
+        private static long time;
+
+        static MatchCollection GetKwds(string msg)
+        {
+            // Matches a "[" or "/" followed by text up to a ")", excluding "/", "[" and ")". Each
+            // match is one keyword choice from a prompt such as "[Yes(Y)/No(N)]".
+            Regex r = new Regex(@"\[[^/\[\)]+\)|/[^/\[\)]+\)");
+            return r.Matches(msg);
+        }
+
+        /// <summary>
+        /// One pair of handlers serves every prompt type, so the same open and close logic applies
+        /// to all of them.
+        /// </summary>
+        private void AddEvent(Editor ed)
+        {
+            ed.PromptingForDistance += ed_PromptingForDistance;
+            ed.PromptedForDistance += ed_PromptedForDistance;
+            ed.PromptingForDouble += ed_PromptingForDistance;
+            ed.PromptedForDouble += ed_PromptedForDistance;
+            ed.PromptingForInteger += ed_PromptingForDistance;
+            ed.PromptedForInteger += ed_PromptedForDistance;
+            ed.PromptingForAngle += ed_PromptingForDistance;
+            ed.PromptedForAngle += ed_PromptedForDistance;
+            ed.PromptedForCorner += ed_PromptedForDistance;
+            ed.PromptedForEntity += ed_PromptedForDistance;
+            ed.PromptedForKeyword += ed_PromptedForDistance;
+            ed.PromptedForNestedEntity += ed_PromptedForDistance;
+            ed.PromptedForPoint += ed_PromptedForDistance;
+            ed.PromptedForString += ed_PromptedForDistance;
+            ed.PromptingForCorner += ed_PromptingForDistance;
+            ed.PromptingForEntity += ed_PromptingForDistance;
+            ed.PromptingForKeyword += ed_PromptingForDistance;
+            ed.PromptingForNestedEntity += ed_PromptingForDistance;
+            ed.PromptingForPoint += ed_PromptingForDistance;
+            ed.PromptingForString += ed_PromptingForDistance;
+        }
+
+
+
+        void IExtensionApplication.Initialize()
+        {
+            // Drawings already open at load time need hooking here, because DocumentCreated covers
+            // only later ones.
+            foreach (Document doc2 in Application.DocumentManager)
+            {
+                AddEvent(doc2.Editor);
+            }
+            Application.DocumentManager.DocumentCreated += DocumentManager_DocumentCreated;
+        }
+
+        void IExtensionApplication.Terminate()
+        {
+        }
+
+        private void DocumentManager_DocumentCreated(object sender, DocumentCollectionEventArgs e)
+        {
+            AddEvent(e.Document.Editor);
+        }
+
+
+        private void ed_PromptingForDistance(object sender, object e)
+        {
+            try
+            {
+                // Stamps the prompt start so the matching Prompted handler can tell how long the
+                // prompt lasted.
+                time = System.DateTime.Now.Ticks;
+                // Event-args types differ per prompt kind and share no base exposing Options, so
+                // the property is read by reflection. If srt comes back null, the exception is
+                // swallowed and no window opens.
+                PromptOptions srt = e.GetType().InvokeMember(
+                "Options", BindingFlags.GetProperty, null, e, null) as PromptOptions;
+                MatchCollection m = GetKwds(srt.Message);
+                bool cond = srt is PromptNumericalOptions || srt is PromptAngleOptions;
+                // The window opens only for numeric or angle prompts, or for prompts whose message
+                // yields at least one keyword match.
+                if (!cond && (m.Count == 0)) return;
+                UserControl1.ShowCalcFrm(m, cond);
+                UserControl1.frm.timer1.Enabled = false;
+            }
+            catch { }
+        }
+        private void ed_PromptedForDistance(object sender, object e)
+        {
+            try
+            {
+                // DateTime ticks are 100 ns, so 1000000 ticks is 0.1 s. A prompt answered later
+                // than that after it opened closes the window; a quicker reply re-enables timer1
+                // rather than closing.
+                if (System.DateTime.Now.Ticks - time > 1000000)
+                {
+                    if (UserControl1.frm != null) UserControl1.CloseCalcFrm();
+                }
+                else
+                {
+                    UserControl1.frm.timer1.Enabled = true;
+                }
+            }
+            catch { }
+        }
+    }
+}
