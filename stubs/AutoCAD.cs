@@ -54,7 +54,7 @@ namespace Autodesk.AutoCAD.EditorInput
             PromptingForNestedEntity, PromptedForNestedEntity, PromptingForPoint, PromptedForPoint,
             PromptingForString, PromptedForString;
 
-        // Answered by SendStringToExecute or a line typed on the console.
+        // Answered by SendStringToExecute or a console line.
         public string Prompt(string kind, PromptOptions options)
         {
             Action<string> raise = name => ((EventHandler)GetType().GetField(name + kind, BindingFlags.Instance | BindingFlags.NonPublic)
