@@ -27,26 +27,26 @@ namespace Jalvimex.AcadApp
         /// </summary>
         private void AddEvent(Editor ed)
         {
-            ed.PromptingForDistance += ed_PromptingForDistance;
-            ed.PromptedForDistance += ed_PromptedForDistance;
-            ed.PromptingForDouble += ed_PromptingForDistance;
-            ed.PromptedForDouble += ed_PromptedForDistance;
-            ed.PromptingForInteger += ed_PromptingForDistance;
-            ed.PromptedForInteger += ed_PromptedForDistance;
-            ed.PromptingForAngle += ed_PromptingForDistance;
-            ed.PromptedForAngle += ed_PromptedForDistance;
-            ed.PromptedForCorner += ed_PromptedForDistance;
-            ed.PromptedForEntity += ed_PromptedForDistance;
-            ed.PromptedForKeyword += ed_PromptedForDistance;
-            ed.PromptedForNestedEntity += ed_PromptedForDistance;
-            ed.PromptedForPoint += ed_PromptedForDistance;
-            ed.PromptedForString += ed_PromptedForDistance;
-            ed.PromptingForCorner += ed_PromptingForDistance;
-            ed.PromptingForEntity += ed_PromptingForDistance;
-            ed.PromptingForKeyword += ed_PromptingForDistance;
-            ed.PromptingForNestedEntity += ed_PromptingForDistance;
-            ed.PromptingForPoint += ed_PromptingForDistance;
-            ed.PromptingForString += ed_PromptingForDistance;
+            ed.PromptingForDistance += ed_Prompting;
+            ed.PromptedForDistance += ed_Prompted;
+            ed.PromptingForDouble += ed_Prompting;
+            ed.PromptedForDouble += ed_Prompted;
+            ed.PromptingForInteger += ed_Prompting;
+            ed.PromptedForInteger += ed_Prompted;
+            ed.PromptingForAngle += ed_Prompting;
+            ed.PromptedForAngle += ed_Prompted;
+            ed.PromptedForCorner += ed_Prompted;
+            ed.PromptedForEntity += ed_Prompted;
+            ed.PromptedForKeyword += ed_Prompted;
+            ed.PromptedForNestedEntity += ed_Prompted;
+            ed.PromptedForPoint += ed_Prompted;
+            ed.PromptedForString += ed_Prompted;
+            ed.PromptingForCorner += ed_Prompting;
+            ed.PromptingForEntity += ed_Prompting;
+            ed.PromptingForKeyword += ed_Prompting;
+            ed.PromptingForNestedEntity += ed_Prompting;
+            ed.PromptingForPoint += ed_Prompting;
+            ed.PromptingForString += ed_Prompting;
         }
 
 
@@ -72,7 +72,7 @@ namespace Jalvimex.AcadApp
         }
 
 
-        private void ed_PromptingForDistance(object sender, object e)
+        private void ed_Prompting(object sender, object e)
         {
             try
             {
@@ -94,7 +94,7 @@ namespace Jalvimex.AcadApp
             }
             catch { }
         }
-        private void ed_PromptedForDistance(object sender, object e)
+        private void ed_Prompted(object sender, object e)
         {
             try
             {
