@@ -80,16 +80,16 @@ namespace Jalvimex.AcadApp
                 // prompt lasted.
                 time = System.DateTime.Now.Ticks;
                 // Event-args types differ per prompt kind and share no base exposing Options, so
-                // the property is read by reflection. If srt comes back null, the exception is
+                // the property is read by reflection. If options comes back null, the exception is
                 // swallowed and no window opens.
-                PromptOptions srt = e.GetType().InvokeMember(
+                PromptOptions options = e.GetType().InvokeMember(
                 "Options", BindingFlags.GetProperty, null, e, null) as PromptOptions;
-                MatchCollection m = GetKwds(srt.Message);
-                bool cond = srt is PromptNumericalOptions || srt is PromptAngleOptions;
+                MatchCollection m = GetKwds(options.Message);
+                bool numeric = options is PromptNumericalOptions || options is PromptAngleOptions;
                 // The window opens only for numeric or angle prompts, or for prompts whose message
                 // yields at least one keyword match.
-                if (!cond && (m.Count == 0)) return;
-                UserControl1.ShowCalcFrm(m, cond);
+                if (!numeric && (m.Count == 0)) return;
+                UserControl1.ShowCalcFrm(m, numeric);
                 UserControl1.frm.timer1.Enabled = false;
             }
             catch { }

@@ -28,12 +28,12 @@ namespace Jalvimex.AcadApp
             };
         }
 
-        public static void ShowCalcFrm(MatchCollection m, bool cond)
+        public static void ShowCalcFrm(MatchCollection m, bool numeric)
         {
             if (frm == null) frm = new UserControl1();
             frm.ParentForm.Show();
             frm.panel1.Controls.Clear();
-            if (cond) frm.panel1.Controls.Add(frm.textBox1);
+            if (numeric) frm.panel1.Controls.Add(frm.textBox1);
             foreach (Match k in m)
             {
                 Button b = new Button { Text = k.Value.Substring(1), AutoSize = true };
