@@ -17,8 +17,7 @@ namespace Jalvimex.AcadApp
         {
             // Matches a "[" or "/" followed by text up to a ")", excluding "/", "[" and ")". Each
             // match is one keyword choice from a prompt such as "[Yes(Y)/No(N)]".
-            Regex r = new Regex(@"\[[^/\[\)]+\)|/[^/\[\)]+\)");
-            return r.Matches(msg);
+            return Regex.Matches(msg, @"\[[^/\[\)]+\)|/[^/\[\)]+\)");
         }
 
         /// <summary>
@@ -78,7 +77,7 @@ namespace Jalvimex.AcadApp
             {
                 // Stamps the prompt start so the matching Prompted handler can tell how long the
                 // prompt lasted.
-                time = System.DateTime.Now.Ticks;
+                time = DateTime.Now.Ticks;
                 // Event-args types differ per prompt kind and share no base exposing Options, so
                 // the property is read by reflection. If options comes back null, the exception is
                 // swallowed and no window opens.
@@ -101,7 +100,7 @@ namespace Jalvimex.AcadApp
                 // DateTime ticks are 100 ns, so 1000000 ticks is 0.1 s. A prompt answered later
                 // than that after it opened closes the window; a quicker reply re-enables timer1
                 // rather than closing.
-                if (System.DateTime.Now.Ticks - time > 1000000)
+                if (DateTime.Now.Ticks - time > 1000000)
                 {
                     if (UserControl1.frm != null) UserControl1.CloseCalcFrm();
                 }
